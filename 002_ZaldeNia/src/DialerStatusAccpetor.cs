@@ -1,0 +1,15 @@
+using System;
+
+namespace ZaldeNia
+{
+    public interface DialerStatusAccpetor
+    {
+        object Invoke(Delegate method, params object[] args);
+        void InitDialer(ref UserInfo userInfo);
+        void DialConnecting();
+        void DialConnected();
+        void DialSucceed();
+        void DialDisconnected();
+        void DialerClose();
+    }
+}

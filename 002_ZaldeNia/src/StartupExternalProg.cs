@@ -1,0 +1,91 @@
+using System;
+using System.Windows.Forms;
+using System.IO;
+using Microsoft.Win32;
+
+namespace ZaldeNia
+{
+    internal class StartupExternalProg
+    {
+        static RegistryKey hkml = Registry.LocalMachine;
+
+        static private string GetAppPathFromRegistry(string appName)
+        {
+            RegistryKey key = hkml.OpenSubKey(@"SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths\\" + appName);
+            if (key != null)
+                return key.GetValue("").ToString();
+
+            return null;
+        }
+
+        static private string GetRegVal(string keypath, string keyname)
+        {
+            RegistryKey rk = hkml.OpenSubKey(@"SOFTWARE\\" + keypath);
+            if (rk != null)
+            {
+                try
+                {
+                    return rk.GetValue(keyname).ToString();
+                }
+                catch
+                {
+                }
+            }
+            return null;
+        }
+
+        static public bool DelRegKeyVal(string keypath, string keyname)
+        {
+            try
+            {
+                RegistryKey rk = hkml.OpenSubKey(@"SOFTWARE\\" + keypath, true);
+                rk.DeleteValue(keyname);
+                return true;
+            }
+            catch
+            {
+                return false;
+            }
+        }
+
+        static public void Start(string appName)
+        {
+            string appPath = GetAppPathFromRegistry(appName);
+            if (appPath != null)
+            {
+                try
+                {
+                    System.Diagnostics.Process.Start(appPath);
+                }
+                catch (System.Exception)
+                {
+                }
+            }
+        }
+
+        static public bool SystemAutoUpgrade(string downUpgradeFile)
+        {
+            bool ret = false;
+            
+            string appPath = Application.StartupPath;
+            downUpgradeFile = appPath + "\\" + downUpgradeFile;
+            if (GetRegVal("JALVOZODialer", "update") != null)
+            {
+                try
+                {
+                    File.Delete(downUpgradeFile);
+                    DelRegKeyVal("JALVOZODialer", "update");
+                }
+                catch
+                { 
+                }
+            }
+            else if(File.Exists(downUpgradeFile))
+            {
+                System.Diagnostics.Process.Start(downUpgradeFile, " /ForceInstall=y");
+                ret = true;
+            }
+            return ret;
+        }
+    }
+}
