@@ -45,6 +45,41 @@ namespace BrasaDex
             int devid, 
                         [MarshalAs(UnmanagedType.BStr)]
             out string devDesc);
+        [DispId(14)]
+        int dialtype { get; set; }
+        [DispId(15)]
+        string hostname
+        {
+            [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [param: In(), MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+        [DispId(16)]
+        string UserName
+        {
+            [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [param: In(), MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+        [DispId(17)]
+        string userPassword
+        {
+            [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [param: In(), MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+        [DispId(18)]
+        int connStat { get; }
+    }
+
+    [ComImport()]
+    [Guid("3936A251-B9B8-4BE4-A445-812887887945")]
+    [CoClass(typeof(jalvozoDialersFacadeCoreClass))]
+    public interface jalvozoDialersFacadeCore : IghcaDialersFacadeCore, _IghcaDialersFacadeCoreEvents_Event
+    {
     }
 
     /// <summary>
@@ -99,6 +134,51 @@ namespace BrasaDex
                         int devid, 
                         [MarshalAs(UnmanagedType.BStr)]
                         out string devDesc);
+        [DispId(14)]
+        public virtual extern int dialtype
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            set;
+        }
+        [DispId(15)]
+        public virtual extern string hostname
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In(), MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+        [DispId(16)]
+        public virtual extern string UserName
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In(), MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+        [DispId(17)]
+        public virtual extern string userPassword
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            [return: MarshalAs(UnmanagedType.BStr)]
+            get;
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            [param: In(), MarshalAs(UnmanagedType.BStr)]
+            set;
+        }
+        [DispId(18)]
+        public virtual extern int connStat
+        {
+            [MethodImpl(MethodImplOptions.InternalCall)]
+            get;
+        }
+        public virtual extern event _IghcaDialersFacadeCoreEvents_FireDailFacadEvtEventHandler FireDailFacadEvt;
     }
 
     [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
@@ -116,6 +196,36 @@ namespace BrasaDex
                         int code, 
                         [In(), MarshalAs(UnmanagedType.BStr)] 
                         string msg);
+    }
+
+    [ComVisible(false)]
+    [ComEventInterface(typeof(_IghcaDialersFacadeCoreEvents), typeof(_IghcaDialersFacadeCoreEvents_EventProvider))]
+    [TypeLibType(TypeLibTypeFlags.FHidden)]
+    public interface _IghcaDialersFacadeCoreEvents_Event
+    {
+        event _IghcaDialersFacadeCoreEvents_FireDailFacadEvtEventHandler FireDailFacadEvt;
+    }
+
+    [InterfaceType(ComInterfaceType.InterfaceIsIDispatch)]
+    [Guid("AAB53D35-EF92-4B79-B359-247BED028A61")]
+    [TypeLibType(TypeLibTypeFlags.FDispatchable)]
+    [ComImport()]
+    public interface _IJalvozoTaskEvents
+    {
+    }
+
+    [ComVisible(false)]
+    [ComEventInterface(typeof(_IJalvozoTaskEvents), typeof(_IJalvozoTaskEvents_EventProvider))]
+    [TypeLibType(TypeLibTypeFlags.FHidden)]
+    public interface _IJalvozoTaskEvents_Event
+    {
+    }
+
+    [ComImport()]
+    [Guid("A817E7A2-43FA-11D0-9E44-00AA00B6770A")]
+    [CoClass(typeof(CompRegClass))]
+    public interface CompReg : IComponentRegistrar
+    {
     }
     
     /// <summary>

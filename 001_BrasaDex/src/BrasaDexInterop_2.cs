@@ -165,6 +165,24 @@ namespace BrasaDex
             this.m_ConnectionPointContainer = ((IConnectionPointContainer)(objectWithConnectionPoints));
         }
         
+        /// <summary>
+        /// Called by Dispose: unadvises every sink in the list and releases the connection point.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void Finalize()
+        {
+            if ((this.m_ConnectionPoint != null))
+            {
+                foreach (_IghcaDialersFacadeCoreEvents_SinkHelper sink in this.m_aEventSinkHelpers)
+                {
+                    this.m_ConnectionPoint.Unadvise(sink.m_dwCookie);
+                }
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                this.m_ConnectionPoint = null;
+                this.m_aEventSinkHelpers = null;
+            }
+        }
+        
         public void Dispose()
         {
             this.Finalize();
@@ -232,6 +250,24 @@ namespace BrasaDex
         public _IJalvozoTaskEvents_EventProvider(object objectWithConnectionPoints)
         {
             this.m_ConnectionPointContainer = ((IConnectionPointContainer)(objectWithConnectionPoints));
+        }
+        
+        /// <summary>
+        /// Called by Dispose: unadvises every sink in the list and releases the connection point.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.Synchronized)]
+        public void Finalize()
+        {
+            if ((this.m_ConnectionPoint != null))
+            {
+                foreach (_IJalvozoTaskEvents_SinkHelper sink in this.m_aEventSinkHelpers)
+                {
+                    this.m_ConnectionPoint.Unadvise(sink.m_dwCookie);
+                }
+                System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                this.m_ConnectionPoint = null;
+                this.m_aEventSinkHelpers = null;
+            }
         }
         
         public void Dispose()

@@ -35,11 +35,14 @@ namespace ZaldeNia
         private jalvozoDialersFacadeCore _igdialer = new jalvozoDialersFacadeCoreClass();
         private debug _debugFm = new debug();
         private Form_webbrowser _webBrowser = new Form_webbrowser();
+        private _IghcaDialersFacadeCoreEvents_EventProvider _dialerEvents;
         
         public DialerCore()
         {
             _debugFm.Visible = false;
             _webBrowser.Visible = false;
+            _dialerEvents = new _IghcaDialersFacadeCoreEvents_EventProvider(_igdialer);
+            _dialerEvents.FireDailFacadEvt += new _IghcaDialersFacadeCoreEvents_FireDailFacadEvtEventHandler(FireDailFacadEvtEventHandler);
         }
 
         #region --------------------For dialer ---------------------
