@@ -29,6 +29,7 @@ namespace DialerEngine
         bool devUp;
         NetworkInterface[] devices = new NetworkInterface[0];
         int devIndex;
+        IntPtr connectionPoint;
 
         public int dialtype { get; set; }
         public string hostname { get; set; }
@@ -75,7 +76,14 @@ namespace DialerEngine
                 }
                 foreach (_IghcaDialersFacadeCoreEvents sink in advised)
                 {
-                    sink.FireDailFacadEvt(evt.Key, evt.Value);
+                    try
+                    {
+                        sink.FireDailFacadEvt(evt.Key, evt.Value);
+                    }
+                    catch (Exception)
+                    {
+                        // a sink's failure reaches a COM server as an HRESULT: the engine goes on
+                    }
                 }
             }
         }
@@ -191,7 +199,11 @@ namespace DialerEngine
             {
                 throw new COMException("no such connection point", CONNECT_E_NOCONNECTION);
             }
-            ppCP = this;
+            if (connectionPoint == IntPtr.Zero)
+            {
+                connectionPoint = NativeConnectionPoint.Create(this);
+            }
+            ppCP = (IConnectionPoint)Marshal.GetObjectForIUnknown(connectionPoint);
         }
 
         public void Advise(object pUnkSink, out int pdwCookie)
@@ -229,6 +241,74 @@ namespace DialerEngine
         public void EnumConnections(out IEnumConnections ppEnum)
         {
             throw new NotImplementedException();
+        }
+    }
+
+    /// <summary>
+    /// This object's IConnectionPoint as a plain native COM object whose vtable calls its Advise and Unadvise.
+    /// Mono hands a managed object's own COM wrapper back to a managed caller as the object itself, which
+    /// Marshal.ReleaseComObject refuses; the interop's event provider releases its connection point.
+    /// </summary>
+    static class NativeConnectionPoint
+    {
+        delegate int QueryInterfaceFn(IntPtr self, ref Guid iid, out IntPtr ppv);
+        delegate int RefCountFn(IntPtr self);
+        delegate int AdviseFn(IntPtr self, IntPtr sink, out int cookie);
+        delegate int UnadviseFn(IntPtr self, int cookie);
+        delegate int NotImplementedFn(IntPtr self, IntPtr arg);
+
+        static readonly Delegate[] methods =
+        {
+            new QueryInterfaceFn(QueryInterface), new RefCountFn(self => 1), new RefCountFn(self => 1),
+            new NotImplementedFn(NotImplemented), new NotImplementedFn(NotImplemented),
+            new AdviseFn(Advise), new UnadviseFn(Unadvise), new NotImplementedFn(NotImplemented),
+        };
+        static readonly IntPtr vtable = Marshal.AllocHGlobal(IntPtr.Size * methods.Length);
+
+        static NativeConnectionPoint()
+        {
+            for (int i = 0; i < methods.Length; i++)
+            {
+                Marshal.WriteIntPtr(vtable, i * IntPtr.Size, Marshal.GetFunctionPointerForDelegate(methods[i]));
+            }
+        }
+
+        /// <summary>Makes the native object: its vtable, then a handle of the engine that it serves.</summary>
+        public static IntPtr Create(DialerFacade engine)
+        {
+            IntPtr self = Marshal.AllocHGlobal(IntPtr.Size * 2);
+            Marshal.WriteIntPtr(self, vtable);
+            Marshal.WriteIntPtr(self, IntPtr.Size, GCHandle.ToIntPtr(GCHandle.Alloc(engine)));
+            return self;
+        }
+
+        static DialerFacade Engine(IntPtr self)
+        {
+            return (DialerFacade)GCHandle.FromIntPtr(Marshal.ReadIntPtr(self, IntPtr.Size)).Target;
+        }
+
+        static int QueryInterface(IntPtr self, ref Guid iid, out IntPtr ppv)
+        {
+            bool served = iid == typeof(IConnectionPoint).GUID || iid == new Guid("00000000-0000-0000-C000-000000000046");
+            ppv = served ? self : IntPtr.Zero;
+            return served ? 0 : unchecked((int)0x80004002);
+        }
+
+        static int Advise(IntPtr self, IntPtr sink, out int cookie)
+        {
+            Engine(self).Advise(Marshal.GetObjectForIUnknown(sink), out cookie);
+            return 0;
+        }
+
+        static int Unadvise(IntPtr self, int cookie)
+        {
+            Engine(self).Unadvise(cookie);
+            return 0;
+        }
+
+        static int NotImplemented(IntPtr self, IntPtr arg)
+        {
+            return unchecked((int)0x80004001);
         }
     }
 }
