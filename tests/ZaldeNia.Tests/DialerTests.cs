@@ -65,13 +65,15 @@ namespace ZaldeNia.Tests
         [Fact]
         public void ExitLogsOutAndClosesBothWindows()
         {
-            Session session = new Session(new UserInfo(true, "", "alice", "secret"));
-            session.WaitStatus("拨号成功");
-            session.Click("button_exit");
-            Assert.True(session.Ended.WaitOne(10000));
-            Assert.True(session.Window.IsDisposed);
-            Assert.True(Session.Get<Form_webbrowser>(session.Core, "_webBrowser").IsDisposed);
-            Assert.Equal(80001, session.Dialer.connStat);
+            using (Session session = new Session(new UserInfo(true, "", "alice", "secret")))
+            {
+                session.WaitStatus("拨号成功");
+                session.Click("button_exit");
+                Assert.True(session.Ended.WaitOne(10000));
+                Assert.True(session.Window.IsDisposed);
+                Assert.True(Session.Get<Form_webbrowser>(session.Core, "_webBrowser").IsDisposed);
+                Assert.Equal(80001, session.Dialer.connStat);
+            }
         }
 
         [Fact]

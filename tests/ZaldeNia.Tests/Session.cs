@@ -53,7 +53,7 @@ namespace ZaldeNia.Tests
                 Core.StartSystem(Window, 0);
                 Ended.Set();
             });
-            ready.WaitOne();
+            Assert.True(ready.WaitOne(10000));
         }
 
         public static T Get<T>(object o, string field)
@@ -132,6 +132,12 @@ namespace ZaldeNia.Tests
 
         public void Dispose()
         {
+            // a message box that a failed test left open would hold the session, and every one after it
+            for (Form box = FindMessageBox(); box != null; box = FindMessageBox())
+            {
+                box.Invoke(new Action(box.Close));
+                Thread.Sleep(100);
+            }
             if (!Ended.WaitOne(0) && !Window.IsDisposed)
             {
                 Window.BeginInvoke(new Action(Core.ExitSystem));
