@@ -2,23 +2,13 @@
  * Stand-in for ende.dll, built as libende.so beside ZaldeNia.exe: savefile and readfile keep the
  * user's record in Record.txt beside the program, one field a line.
  */
-#define _GNU_SOURCE
-#include <dlfcn.h>
-#include <stdio.h>
-#include <string.h>
+#include "beside.h"
 
 static FILE *open_record(const char *mode)
 {
-    Dl_info info;
     char path[4096];
-    char *slash;
 
-    if (!dladdr((void *)open_record, &info))
-        return NULL;
-    snprintf(path, sizeof path, "%s", info.dli_fname);
-    slash = strrchr(path, '/');
-    snprintf(slash ? slash + 1 : path, sizeof path - (slash ? slash + 1 - path : 0), "Record.txt");
-    return fopen(path, mode);
+    return path_beside("Record.txt", path, sizeof path) ? fopen(path, mode) : NULL;
 }
 
 int savefile(int keepInfo, const char *hostname, const char *username, const char *password)

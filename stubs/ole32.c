@@ -3,10 +3,7 @@
  * here: it hands the request to the dialer engine stand-in (DialerEngine.dll, in this library's
  * folder) through Mono's embedding API, which the mono executable exports.
  */
-#define _GNU_SOURCE
-#include <dlfcn.h>
-#include <stdio.h>
-#include <string.h>
+#include "beside.h"
 
 #define REGDB_E_CLASSNOTREG 0x80040154
 #define E_FAIL 0x80004005
@@ -23,17 +20,12 @@ static void *create_instance;
 
 static void *find_create_instance(void)
 {
-    Dl_info info;
     char path[4096];
-    char *slash;
     void *assembly;
     void *klass;
 
-    if (!dladdr((void *)find_create_instance, &info))
+    if (!path_beside("DialerEngine.dll", path, sizeof path))
         return NULL;
-    snprintf(path, sizeof path, "%s", info.dli_fname);
-    slash = strrchr(path, '/');
-    snprintf(slash ? slash + 1 : path, sizeof path - (slash ? slash + 1 - path : 0), "DialerEngine.dll");
     assembly = mono_domain_assembly_open(mono_domain_get(), path);
     if (!assembly)
         return NULL;

@@ -106,7 +106,7 @@ namespace DialerEngine
                     d.OperationalStatus == OperationalStatus.Up && d.NetworkInterfaceType != NetworkInterfaceType.Loopback);
                 devName = first == null ? null : first.Name;
             }
-            NetworkInterface device = devName == null ? null : FindDevice(devName);
+            NetworkInterface device = FindDevice(devName);
             if (device == null)
             {
                 Report(60001, devName == null ? "没有可用的网卡" : "网卡不存在: " + devName);
@@ -139,7 +139,7 @@ namespace DialerEngine
 
         public void CALogin()
         {
-            if (devName == null || FindDevice(devName) == null)
+            if (FindDevice(devName) == null)
             {
                 Report(-1, "找不到网卡");
                 return;
