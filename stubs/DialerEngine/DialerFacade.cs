@@ -100,6 +100,7 @@ namespace DialerEngine
 
         public void CAInitialize()
         {
+            CAUninit();
             if (devName == null)
             {
                 NetworkInterface first = NetworkInterface.GetAllNetworkInterfaces().FirstOrDefault(d =>
@@ -113,18 +114,19 @@ namespace DialerEngine
                 return;
             }
             devUp = device.OperationalStatus == OperationalStatus.Up;
-            CAUninit();
-            watch = new Timer(WatchDevice, null, 500, 500);
+            watch = new Timer(WatchDevice, devName, 500, 500);
         }
 
-        void WatchDevice(object state)
+        /// <summary>Watches the device that CAInitialize was given, until CAUninit.</summary>
+        void WatchDevice(object watched)
         {
-            NetworkInterface device = FindDevice(devName);
+            string name = (string)watched;
+            NetworkInterface device = FindDevice(name);
             bool up = device != null && device.OperationalStatus == OperationalStatus.Up;
             if (up != devUp)
             {
                 devUp = up;
-                Report(up ? 20002 : 20001, up ? "网卡已启用: " + devName : "网卡已禁用: " + devName);
+                Report(up ? 20002 : 20001, up ? "网卡已启用: " + name : "网卡已禁用: " + name);
             }
         }
 
