@@ -83,6 +83,9 @@ namespace BrasaDex
                         56});
             this.m_ConnectionPointContainer.FindConnectionPoint(ref g, out tmp);
             this.m_ConnectionPoint = ((IConnectionPoint)(tmp));
+            // Only remove and Release let the connection point go: Mono would otherwise finalize its
+            // wrapper before this provider's finalizer unadvises.
+            System.GC.SuppressFinalize(this.m_ConnectionPoint);
             // The list is rebuilt on every Init because remove sets it to null along with the
             // connection point.
             this.m_aEventSinkHelpers = new System.Collections.ArrayList();
@@ -166,10 +169,11 @@ namespace BrasaDex
         }
         
         /// <summary>
-        /// Called by Dispose: unadvises every sink in the list and releases the connection point.
+        /// Called by Dispose and by the finalizer: unadvises every sink in the list and releases the
+        /// connection point.
         /// </summary>
         [MethodImpl(MethodImplOptions.Synchronized)]
-        public void Finalize()
+        private void Release()
         {
             if ((this.m_ConnectionPoint != null))
             {
@@ -183,9 +187,16 @@ namespace BrasaDex
             }
         }
         
+        ~_IghcaDialersFacadeCoreEvents_EventProvider()
+        {
+            // At exit Mono has released every COM wrapper already, and the engine ends with the process.
+            if (!System.Environment.HasShutdownStarted)
+                this.Release();
+        }
+        
         public void Dispose()
         {
-            this.Finalize();
+            this.Release();
             System.GC.SuppressFinalize(this);
         }
     }
@@ -244,6 +255,9 @@ namespace BrasaDex
                         97});
             this.m_ConnectionPointContainer.FindConnectionPoint(ref g, out tmp);
             this.m_ConnectionPoint = ((IConnectionPoint)(tmp));
+            // Only remove and Release let the connection point go: Mono would otherwise finalize its
+            // wrapper before this provider's finalizer unadvises.
+            System.GC.SuppressFinalize(this.m_ConnectionPoint);
             this.m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
         
@@ -253,10 +267,11 @@ namespace BrasaDex
         }
         
         /// <summary>
-        /// Called by Dispose: unadvises every sink in the list and releases the connection point.
+        /// Called by Dispose and by the finalizer: unadvises every sink in the list and releases the
+        /// connection point.
         /// </summary>
         [MethodImpl(MethodImplOptions.Synchronized)]
-        public void Finalize()
+        private void Release()
         {
             if ((this.m_ConnectionPoint != null))
             {
@@ -270,9 +285,16 @@ namespace BrasaDex
             }
         }
         
+        ~_IJalvozoTaskEvents_EventProvider()
+        {
+            // At exit Mono has released every COM wrapper already, and the engine ends with the process.
+            if (!System.Environment.HasShutdownStarted)
+                this.Release();
+        }
+        
         public void Dispose()
         {
-            this.Finalize();
+            this.Release();
             System.GC.SuppressFinalize(this);
         }
     }

@@ -41,7 +41,7 @@ namespace ZaldeNia.Tests
         }
 
         [Fact]
-        public void ProviderDeliversEventsUntilRemovedOrDisposed()
+        public void ProviderDeliversEventsUntilRemovedDisposedOrCollected()
         {
             jalvozoDialersFacadeCore dialer = new jalvozoDialersFacadeCoreClass();
             _IghcaDialersFacadeCoreEvents_EventProvider provider = new _IghcaDialersFacadeCoreEvents_EventProvider(dialer);
@@ -55,6 +55,11 @@ namespace ZaldeNia.Tests
             provider.FireDailFacadEvt -= handler;
             provider.FireDailFacadEvt += Recorder(codes);
             provider.Dispose();
+            Thread adder = new Thread(() => new _IghcaDialersFacadeCoreEvents_EventProvider(dialer).FireDailFacadEvt += Recorder(codes));
+            adder.Start();
+            adder.Join();
+            System.GC.Collect();
+            System.GC.WaitForPendingFinalizers();
             dialer.Logout();
             Thread.Sleep(500);
             Assert.Equal(1, Count(codes));
