@@ -11,9 +11,9 @@ namespace ZaldeNia
 
         static private string GetAppPathFromRegistry(string appName)
         {
-            RegistryKey key = hkml.OpenSubKey(@"SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths\\" + appName);
-            if (key != null)
-                return key.GetValue("").ToString();
+            using (RegistryKey key = hkml.OpenSubKey(@"SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths\\" + appName))
+                if (key != null)
+                    return key.GetValue("").ToString();
 
             return null;
         }
@@ -30,6 +30,10 @@ namespace ZaldeNia
                 catch
                 {
                 }
+                finally
+                {
+                    rk.Close();
+                }
             }
             return null;
         }
@@ -38,8 +42,8 @@ namespace ZaldeNia
         {
             try
             {
-                RegistryKey rk = hkml.OpenSubKey(@"SOFTWARE\\" + keypath, true);
-                rk.DeleteValue(keyname);
+                using (RegistryKey rk = hkml.OpenSubKey(@"SOFTWARE\\" + keypath, true))
+                    rk.DeleteValue(keyname);
                 return true;
             }
             catch
