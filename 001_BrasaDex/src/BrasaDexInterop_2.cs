@@ -56,6 +56,8 @@ namespace BrasaDex
         
         private IConnectionPoint m_ConnectionPoint;
         
+        private GCHandle m_ConnectionPointHandle;
+        
         /// <summary>
         /// Called lazily from add. FindConnectionPoint takes the IID of the outgoing interface this
         /// provider serves.
@@ -83,9 +85,9 @@ namespace BrasaDex
                         56});
             this.m_ConnectionPointContainer.FindConnectionPoint(ref g, out tmp);
             this.m_ConnectionPoint = ((IConnectionPoint)(tmp));
-            // Only remove and Release let the connection point go: Mono would otherwise finalize its
-            // wrapper before this provider's finalizer unadvises.
-            System.GC.SuppressFinalize(this.m_ConnectionPoint);
+            // Mono finalizes a wrapper that only this provider holds together with the provider: the
+            // handle keeps it for the provider's finalizer, until remove or Release lets it go.
+            this.m_ConnectionPointHandle = GCHandle.Alloc(this.m_ConnectionPoint);
             // The list is rebuilt on every Init because remove sets it to null along with the
             // connection point.
             this.m_aEventSinkHelpers = new System.Collections.ArrayList();
@@ -145,6 +147,7 @@ namespace BrasaDex
                                     // add any sinks again, and to avoid having to do this
                                     // check of the number of sinks remaining.
                                     System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                                    this.m_ConnectionPointHandle.Free();
                                     this.m_ConnectionPoint = null;
                                     this.m_aEventSinkHelpers = null;
                                 }
@@ -182,6 +185,7 @@ namespace BrasaDex
                     this.m_ConnectionPoint.Unadvise(sink.m_dwCookie);
                 }
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                this.m_ConnectionPointHandle.Free();
                 this.m_ConnectionPoint = null;
                 this.m_aEventSinkHelpers = null;
             }
@@ -229,6 +233,8 @@ namespace BrasaDex
         
         private IConnectionPoint m_ConnectionPoint;
         
+        private GCHandle m_ConnectionPointHandle;
+        
         /// <summary>
         /// Same lookup as the other provider, for this provider's own outgoing interface.
         /// </summary>
@@ -255,9 +261,9 @@ namespace BrasaDex
                         97});
             this.m_ConnectionPointContainer.FindConnectionPoint(ref g, out tmp);
             this.m_ConnectionPoint = ((IConnectionPoint)(tmp));
-            // Only remove and Release let the connection point go: Mono would otherwise finalize its
-            // wrapper before this provider's finalizer unadvises.
-            System.GC.SuppressFinalize(this.m_ConnectionPoint);
+            // Mono finalizes a wrapper that only this provider holds together with the provider: the
+            // handle keeps it for the provider's finalizer, until remove or Release lets it go.
+            this.m_ConnectionPointHandle = GCHandle.Alloc(this.m_ConnectionPoint);
             this.m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
         
@@ -280,6 +286,7 @@ namespace BrasaDex
                     this.m_ConnectionPoint.Unadvise(sink.m_dwCookie);
                 }
                 System.Runtime.InteropServices.Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                this.m_ConnectionPointHandle.Free();
                 this.m_ConnectionPoint = null;
                 this.m_aEventSinkHelpers = null;
             }
