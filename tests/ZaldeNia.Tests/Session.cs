@@ -114,7 +114,8 @@ namespace ZaldeNia.Tests
             WaitFor(() => (box = FindMessageBox()) != null);
             string text = Get<string>(box, "msgbox_text");
             box.Invoke(new Action(box.Close));
-            WaitFor(() => FindMessageBox() == null);
+            // until its modal loop has ended: what is posted to the window before then runs inside that loop
+            WaitFor(() => !box.Modal);
             return text;
         }
 
