@@ -113,10 +113,18 @@ namespace ZaldeNia.Tests
             Form box = null;
             WaitFor(() => (box = FindMessageBox()) != null);
             string text = Get<string>(box, "msgbox_text");
-            box.Invoke(new Action(box.Close));
-            // until its modal loop has ended: what is posted to the window before then runs inside that loop
-            WaitFor(() => !box.Modal);
+            Close(box);
             return text;
+        }
+
+        /// <summary>
+        /// Closes a message box and waits until its modal loop has ended: what is posted to the window
+        /// before then runs inside that loop.
+        /// </summary>
+        static void Close(Form box)
+        {
+            box.Invoke(new Action(box.Close));
+            WaitFor(() => !box.Modal);
         }
 
         static Form FindMessageBox()
@@ -136,8 +144,7 @@ namespace ZaldeNia.Tests
             // a message box that a failed test left open would hold the session, and every one after it
             for (Form box = FindMessageBox(); box != null; box = FindMessageBox())
             {
-                box.Invoke(new Action(box.Close));
-                Thread.Sleep(100);
+                Close(box);
             }
             if (!Ended.WaitOne(0) && !Window.IsDisposed)
             {
