@@ -2,7 +2,7 @@
 # builds both parts and the stand-ins of stubs/ beside ZaldeNia.exe, then runs the tests
 set -e
 cd "$(dirname "$0")"
-OUT=002_ZaldeNia/bin/Debug/net48
+OUT=ZaldeNia/bin/Debug/net48
 TESTS=tests/ZaldeNia.Tests/bin/Debug/net48
 dotnet build tests/ZaldeNia.Tests/ZaldeNia.Tests.csproj
 dotnet build stubs/DialerEngine/DialerEngine.csproj
