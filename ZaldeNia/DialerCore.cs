@@ -29,7 +29,7 @@ namespace ZaldeNia
             }
         }
 
-        private DialerStatusAccpetor _statusAcceptor;  // The outer dialer client.
+        private DialerStatusAcceptor _statusAcceptor;  // The outer dialer client.
         private delegate void FormThreadDailEvtHandlerDelegate(int code, string msg);
                 
         private jalvozoDialersFacadeCore _igdialer = new jalvozoDialersFacadeCoreClass();
@@ -61,7 +61,7 @@ namespace ZaldeNia
                     MessageBox.Show("系统已经在运行中！", "提示", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                     return;
                 }
-                _statusAcceptor = (DialerStatusAccpetor)mainForm;
+                _statusAcceptor = (DialerStatusAcceptor)mainForm;
 
                 _igdialer.dialtype = dialtype;
                 

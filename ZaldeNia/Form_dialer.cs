@@ -7,7 +7,7 @@ namespace ZaldeNia
     /// 
     /// the outer dialer client: the main window, told by DialerCore what the dialer does
     /// 
-    public class Form_dialer : Form, DialerStatusAccpetor
+    public class Form_dialer : Form, DialerStatusAcceptor
     {
         private DialerCore dialerCore;
         private TextBox textBox_host = new TextBox();

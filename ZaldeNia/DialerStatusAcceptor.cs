@@ -2,7 +2,7 @@ using System;
 
 namespace ZaldeNia
 {
-    public interface DialerStatusAccpetor
+    public interface DialerStatusAcceptor
     {
         object Invoke(Delegate method, params object[] args);
         void InitDialer(ref UserInfo userInfo);
