@@ -7,11 +7,11 @@ namespace ZaldeNia
 {
     internal class StartupExternalProg
     {
-        static RegistryKey hkml = Registry.LocalMachine;
+        static RegistryKey hklm = Registry.LocalMachine;
 
         static private string GetAppPathFromRegistry(string appName)
         {
-            using (RegistryKey key = hkml.OpenSubKey(@"SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths\\" + appName))
+            using (RegistryKey key = hklm.OpenSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\App Paths\\" + appName))
                 if (key != null)
                     return key.GetValue("").ToString();
 
@@ -20,7 +20,7 @@ namespace ZaldeNia
 
         static private string GetRegVal(string keypath, string keyname)
         {
-            RegistryKey rk = hkml.OpenSubKey(@"SOFTWARE\\" + keypath);
+            RegistryKey rk = hklm.OpenSubKey("SOFTWARE\\" + keypath);
             if (rk != null)
             {
                 try
@@ -42,7 +42,7 @@ namespace ZaldeNia
         {
             try
             {
-                using (RegistryKey rk = hkml.OpenSubKey(@"SOFTWARE\\" + keypath, true))
+                using (RegistryKey rk = hklm.OpenSubKey("SOFTWARE\\" + keypath, true))
                     rk.DeleteValue(keyname);
                 return true;
             }

@@ -7,7 +7,7 @@ namespace ZaldeNia.Tests
 {
     public class SystemTests
     {
-        const string Dialer = @"SOFTWARE\\JALVOZODialer"; // as the program names it
+        const string Dialer = @"SOFTWARE\JALVOZODialer";
         static readonly string Update = Path.Combine(Application.StartupPath, "JalvozoUpdate.exe");
         static readonly string Ran = Path.Combine(Path.GetTempPath(), "ZaldeNia.Tests.ran");
 
