@@ -7,7 +7,7 @@ namespace ZaldeNia
     public partial class DialerCore
     {
         const int MSG_REAL_MESSAGE = 93007;
-        const int MSG_LEN_PULLOUT  = 20001;
+        const int MSG_LAN_PULLOUT  = 20001;
         const int MSG_CONNECT_SUCC    = 10000;
         const int MSG_DISCONNECT_SUCC = 80001;
         const int MSG_DIAL_SUCC       = 50001;
@@ -85,10 +85,6 @@ namespace ZaldeNia
 
         private void FormThreadDailEvtHandler(int code, string msg)
         {
-            string codestr = code.ToString();
-            codestr += "..";
-            codestr += msg;
-
             if (code > 0)
             {
                 switch (code)
@@ -111,7 +107,7 @@ namespace ZaldeNia
                             _webBrowser.ShowUrl(msg);
                         }
                         break;
-                    case MSG_LEN_PULLOUT:
+                    case MSG_LAN_PULLOUT:
                         MessageBox.Show("正在使用的网卡被禁用或拔出网线!");
                         Disconnect();
                         _igdialer.CAUninit();
