@@ -64,27 +64,8 @@ namespace BrasaDex
         /// </summary>
         private void Init()
         {
-            IConnectionPoint tmp;
-            Guid g;
-            g = new System.Guid(new byte[] {
-                        237,
-                        255,
-                        47,
-                        247,
-                        155,
-                        153,
-                        202,
-                        77,
-                        137,
-                        184,
-                        232,
-                        32,
-                        86,
-                        161,
-                        0,
-                        56});
-            this.m_ConnectionPointContainer.FindConnectionPoint(ref g, out tmp);
-            this.m_ConnectionPoint = ((IConnectionPoint)(tmp));
+            Guid g = typeof(_IghcaDialersFacadeCoreEvents).GUID;
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref g, out this.m_ConnectionPoint);
             // Mono finalizes a wrapper that only this provider holds together with the provider: the
             // handle keeps it for the provider's finalizer, until remove or Release lets it go.
             this.m_ConnectionPointHandle = GCHandle.Alloc(this.m_ConnectionPoint);
@@ -240,27 +221,8 @@ namespace BrasaDex
         /// </summary>
         private void Init()
         {
-            IConnectionPoint tmp;
-            Guid g;
-            g = new System.Guid(new byte[] {
-                        53,
-                        61,
-                        181,
-                        170,
-                        146,
-                        239,
-                        121,
-                        75,
-                        179,
-                        89,
-                        36,
-                        123,
-                        237,
-                        2,
-                        138,
-                        97});
-            this.m_ConnectionPointContainer.FindConnectionPoint(ref g, out tmp);
-            this.m_ConnectionPoint = ((IConnectionPoint)(tmp));
+            Guid g = typeof(_IJalvozoTaskEvents).GUID;
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref g, out this.m_ConnectionPoint);
             // Mono finalizes a wrapper that only this provider holds together with the provider: the
             // handle keeps it for the provider's finalizer, until remove or Release lets it go.
             this.m_ConnectionPointHandle = GCHandle.Alloc(this.m_ConnectionPoint);
