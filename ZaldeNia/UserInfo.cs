@@ -45,7 +45,7 @@ namespace ZaldeNia
             char[] chrsPasswd = new char[128];
             UserInfo userInfo = new UserInfo();
 
-            if (true == readfile(chrsKeepInfo, chrsHostname, chrsUserName, chrsPasswd))
+            if (readfile(chrsKeepInfo, chrsHostname, chrsUserName, chrsPasswd))
             {
 
                 if (chrsKeepInfo[0] != 0)
